@@ -1,0 +1,10 @@
+namespace BRASANIALib.BRASANIA
+{
+    public enum BRASANIAType : uint
+    {
+        BRASANIA = 0,
+        BRASANIA2 = 0x0FDF0000,
+        BRASANIA3 = 0x02080000,
+        Unknown = 0xFFFF
+    }
+}
