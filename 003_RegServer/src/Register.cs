@@ -62,8 +62,13 @@ namespace RegServer
         static bool is64System()
         {
             // Treats a "Program Files (x86)" folder on the Program Files drive as proof of a
-            // 64-bit system.
-            string driveLetter = System.IO.Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles));
+            // 64-bit system; a system with no Program Files folder is not taken for one.
+            string programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+            if (programFiles == "")
+            {
+                return false;
+            }
+            string driveLetter = System.IO.Path.GetPathRoot(programFiles);
             if (System.IO.Directory.Exists(driveLetter + "Program Files (x86)"))
             {
                 return true;

@@ -54,14 +54,13 @@ namespace BRASANIAShell
             foreach (string rgFile in SelectedItemPaths)
             {
                 Path = new StringBuilder();
-                Path.AppendLine(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
+                Path.Append(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
                 break;
             }
 
             string PathRGF = (Path.ToString());
-            // AppendLine adds a line break, so for "C:\g\a.iso" plus "\r\n" the last five
-            // characters are "iso\r\n". The check still finds "iso" and matches case-insensitively
-            // after ToLower.
+            // For "C:\g\a.iso" the last five characters are "a.iso"; the check finds "iso" and
+            // matches case-insensitively after ToLower.
             PathRGF = (PathRGF.Substring((PathRGF.Length - 5))).ToLower();
 
             if (PathRGF.Contains("iso"))
@@ -135,7 +134,7 @@ namespace BRASANIAShell
             foreach (string rgFile in SelectedItemPaths)
             {
                 Path = new StringBuilder();
-                Path.AppendLine(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
+                Path.Append(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
                 break;
             }
 
@@ -172,7 +171,7 @@ namespace BRASANIAShell
             foreach (string rgFile in SelectedItemPaths)
             {
                 Path = new StringBuilder();
-                Path.AppendLine(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
+                Path.Append(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
                 Files.Add(Path.ToString());
             }
             foreach (string File in Files)
@@ -199,7 +198,7 @@ namespace BRASANIAShell
 
         private void InitPath()
         {
-            AppPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase.Substring(8));
+            AppPath = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
         }
 
         private void InitConfig()
@@ -257,7 +256,7 @@ namespace BRASANIAShell
             ProcessStartInfo processStartInfo = new ProcessStartInfo()
             {
                 Verb = "runas",
-                FileName = "\"" + AppPath + "\\" + Exec + "\"",
+                FileName = AppPath + "\\" + Exec,
                 Arguments = Args,
                 WorkingDirectory = AppPath,
                 CreateNoWindow = true,
