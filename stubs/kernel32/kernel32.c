@@ -117,7 +117,7 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
             found |= inside;
         }
         else if (inside && !done && (value = value_of(copy)) && !strcasecmp(copy, key)) {
-            fprintf(mem, "%s=%s\n", key, val);
+            fprintf(mem, "%s=%s\n", copy, val);
             done = 1;
             continue;
         }
