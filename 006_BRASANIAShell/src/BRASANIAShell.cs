@@ -256,7 +256,7 @@ namespace BRASANIAShell
             ProcessStartInfo processStartInfo = new ProcessStartInfo()
             {
                 Verb = "runas",
-                FileName = AppPath + "\\" + Exec,
+                FileName = System.IO.Path.Combine(AppPath, Exec),
                 Arguments = Args,
                 WorkingDirectory = AppPath,
                 CreateNoWindow = true,
