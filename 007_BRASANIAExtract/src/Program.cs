@@ -31,7 +31,7 @@ namespace BRASANIAExtract
                     Force = true;
             }
             InitConfig();
-            if (IsoFile == null || OutDir == null)
+            if (string.IsNullOrEmpty(IsoFile) || string.IsNullOrEmpty(OutDir))
                 return Fail("Usage");
             if (!File.Exists(IsoFile))
                 return Fail("NotFound", IsoFile);
