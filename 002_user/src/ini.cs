@@ -62,7 +62,7 @@ namespace user
             GetPrivateProfileSection(section, buffer, 131072, _iniPath);
             // The unused zero bytes at the end are trimmed before splitting on the null separators
             // between entries.
-            string[] tmp = Encoding.UTF8.GetString(buffer).Trim('\0').Split('\0');
+            string[] tmp = Encoding.Default.GetString(buffer).Trim('\0').Split('\0');
             List<string> result = new List<string>();
 
             foreach (string entry in tmp) {

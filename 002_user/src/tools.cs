@@ -23,7 +23,7 @@ namespace user
             double valueDec = Math.Round(data, Extra);
             string label = null;
             // The current culture decides the decimal separator.
-            label = string.Format("{0:0.00}", valueDec);
+            label = valueDec.ToString("F" + Extra);
             return label + suffixes[i];
         }
     }

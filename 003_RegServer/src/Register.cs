@@ -93,16 +93,18 @@ namespace RegServer
             info.StandardErrorEncoding = Encoding.UTF8;
             info.RedirectStandardError = true;
             info.UseShellExecute = false;
-            System.Diagnostics.Process process = System.Diagnostics.Process.Start(info);
-            // Any line written to standard error counts as failure, even when the exit code would
-            // report success; stderr is drained before WaitForExit so a full pipe cannot block the
-            // child.
-            while (!process.StandardError.EndOfStream)
+            using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(info))
             {
-                LastError += process.StandardError.ReadLine() + "\n";
-                Result = false;
+                // Any line written to standard error counts as failure, even when the exit code would
+                // report success; stderr is drained before WaitForExit so a full pipe cannot block the
+                // child.
+                while (!process.StandardError.EndOfStream)
+                {
+                    LastError += process.StandardError.ReadLine() + "\n";
+                    Result = false;
+                }
+                process.WaitForExit();
             }
-            process.WaitForExit();
             return Result;
         }
     }

@@ -26,7 +26,7 @@ namespace Tests
             Helpers.WriteImage(Dir + "/game.iso", new Dictionary<string, object> {
                 { "default.xbe", new byte[] { 1, 2, 3 } },
                 { "media", new Dictionary<string, object> { { "sub", new Dictionary<string, object> { { "big.bin", Big } } } } },
-            });
+            }, 0, 0x30); // folders marked archive as well as directory
             var Result = Extract(Dir + "/game.iso", Dir + "/game");
             Assert.Equal(0, Result.Code);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Dir + "/game/default.xbe"));

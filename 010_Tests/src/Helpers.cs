@@ -69,14 +69,15 @@ namespace Tests
         /// <summary>
         /// Writes an image whose file system starts at RootOffset: the volume descriptor at sector 32,
         /// then each folder in a sector of its own and each file in the sectors after it. A folder is
-        /// a dictionary of names to byte arrays (files) and dictionaries (folders).
+        /// a dictionary of names to byte arrays (files) and dictionaries (folders), each folder marked
+        /// with FolderAttr.
         /// </summary>
-        public static void WriteImage(string File, Dictionary<string, object> Root, long RootOffset = 0)
+        public static void WriteImage(string File, Dictionary<string, object> Root, long RootOffset = 0, byte FolderAttr = 0x10)
         {
             using (FileStream Stream = new FileStream(File, FileMode.Create))
             {
                 uint Next = 33;
-                uint[] RootDir = WriteFolder(Stream, RootOffset, Root, ref Next);
+                uint[] RootDir = WriteFolder(Stream, RootOffset, Root, FolderAttr, ref Next);
                 BinaryWriter Writer = new BinaryWriter(Stream);
                 Stream.Position = RootOffset + 32 * 2048;
                 Writer.Write(Encoding.ASCII.GetBytes("MICROSOFT*XBOX*MEDIA"));
@@ -87,7 +88,7 @@ namespace Tests
             }
         }
 
-        static uint[] WriteFolder(FileStream Stream, long RootOffset, Dictionary<string, object> Folder, ref uint Next)
+        static uint[] WriteFolder(FileStream Stream, long RootOffset, Dictionary<string, object> Folder, byte FolderAttr, ref uint Next)
         {
             uint Sector = Next++;
             MemoryStream Table = new MemoryStream();
@@ -105,7 +106,7 @@ namespace Tests
                     Next += (uint)(Data.Length + 2047) / 2048;
                 }
                 else
-                    Entry = WriteFolder(Stream, RootOffset, (Dictionary<string, object>)Item.Value, ref Next);
+                    Entry = WriteFolder(Stream, RootOffset, (Dictionary<string, object>)Item.Value, FolderAttr, ref Next);
                 byte[] Name = Encoding.UTF8.GetBytes(Item.Key);
                 long End = (Table.Position + 14 + Name.Length + 3) / 4 * 4;
                 // Each entry points right to the next one, in 4-byte steps; the last points nowhere.
@@ -113,7 +114,7 @@ namespace Tests
                 Writer.Write((ushort)(++Count < Folder.Count ? End / 4 : 0));
                 Writer.Write(Entry[0]);
                 Writer.Write(Entry[1]);
-                Writer.Write((byte)(Data != null ? 0x80 : 0x10));
+                Writer.Write(Data != null ? (byte)0x80 : FolderAttr);
                 Writer.Write((byte)Name.Length);
                 Writer.Write(Name);
                 while (Table.Position < End)

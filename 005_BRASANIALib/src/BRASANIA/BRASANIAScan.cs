@@ -36,8 +36,14 @@ namespace BRASANIALib.BRASANIA
                     break;
             }
 
-            Parse(_VolDesc.RootDirSector, 0, "/");
-            _Reader.Close();
+            try
+            {
+                Parse(_VolDesc.RootDirSector, 0, "/");
+            }
+            finally
+            {
+                _Reader.Close();
+            }
         }
         public void Scan(BRASANIAEntry entry, bool Recursive = true)
         {
@@ -48,8 +54,14 @@ namespace BRASANIALib.BRASANIA
 
             _Reader = new BRASANIABinaryReader(File.OpenRead(_VolDesc.Path), Endian.Little);
             
-            Parse(entry.Sector, 0, entry.Path + entry.Name + "/");
-            _Reader.Close();
+            try
+            {
+                Parse(entry.Sector, 0, entry.Path + entry.Name + "/");
+            }
+            finally
+            {
+                _Reader.Close();
+            }
         }
 
         private void Parse(long Sector, long Offset, string Path)
@@ -82,7 +94,7 @@ namespace BRASANIALib.BRASANIA
             if (tmpEntry.Attr == BRASANIAAttributes.Bad && sizeFilename == 0xFF)
                 return;
 
-            if (tmpEntry.Attr == BRASANIAAttributes.DirectoryA || tmpEntry.Attr == BRASANIAAttributes.DirectoryB)
+            if ((tmpEntry.Attr & BRASANIAAttributes.DirectoryA) == BRASANIAAttributes.DirectoryA)
             {
                 ListFoldersEntry.Add(tmpEntry);
                 if (_Recursive)

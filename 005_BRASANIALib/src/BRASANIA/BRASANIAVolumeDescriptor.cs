@@ -53,41 +53,46 @@ namespace BRASANIALib.BRASANIA
 
             isXbox = true;
 
-            _Reader.Seek(MEDIA_OFFSET * SectorSize, SeekOrigin.Begin);
-            if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
-                xType = BRASANIAType.BRASANIA;
-            else
+            try
             {
-                _Reader.Seek((MEDIA_OFFSET * SectorSize) + (UInt32)BRASANIAType.BRASANIA2, SeekOrigin.Begin);
+                _Reader.Seek(MEDIA_OFFSET * SectorSize, SeekOrigin.Begin);
                 if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
-                    xType = BRASANIAType.BRASANIA2;
+                    xType = BRASANIAType.BRASANIA;
                 else
                 {
-                    _Reader.Seek((MEDIA_OFFSET * SectorSize) + (UInt32)BRASANIAType.BRASANIA3, SeekOrigin.Begin);
+                    _Reader.Seek((MEDIA_OFFSET * SectorSize) + (UInt32)BRASANIAType.BRASANIA2, SeekOrigin.Begin);
                     if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
-                        xType = BRASANIAType.BRASANIA3;
+                        xType = BRASANIAType.BRASANIA2;
+                    else
+                    {
+                        _Reader.Seek((MEDIA_OFFSET * SectorSize) + (UInt32)BRASANIAType.BRASANIA3, SeekOrigin.Begin);
+                        if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
+                            xType = BRASANIAType.BRASANIA3;
+                    }
                 }
-            }
 
-            if (xType != BRASANIAType.Unknown)
+                if (xType != BRASANIAType.Unknown)
+                {
+                    RootOffset = (UInt32)xType;
+
+                    _Reader.Seek(MEDIA_OFFSET * SectorSize + RootOffset, SeekOrigin.Begin);
+
+                    Identifier = _Reader.ReadBytes(0x14);
+                    RootDirSector = _Reader.ReadUInt32();
+                    RootDirSize = _Reader.ReadUInt32();
+                    ImageCreationTime = _Reader.ReadBytes(0x08);
+
+                    // Compute Volume Size
+                    VolumeSize = (UInt64)_Reader.Length - RootOffset;
+                    VolumeSectors = (UInt32)(VolumeSize / SectorSize);
+                }
+                else
+                    isXbox = false;
+            }
+            finally
             {
-                RootOffset = (UInt32)xType;
-
-                _Reader.Seek(MEDIA_OFFSET * SectorSize + RootOffset, SeekOrigin.Begin);
-
-                Identifier = _Reader.ReadBytes(0x14);
-                RootDirSector = _Reader.ReadUInt32();
-                RootDirSize = _Reader.ReadUInt32();
-                ImageCreationTime = _Reader.ReadBytes(0x08);
-
-                // Compute Volume Size
-                VolumeSize = (UInt64)_Reader.Length - RootOffset;
-                VolumeSectors = (UInt32)(VolumeSize / SectorSize);
+                _Reader.Close();
             }
-            else
-                isXbox = false;
-
-            _Reader.Close();
         }
     }
 }

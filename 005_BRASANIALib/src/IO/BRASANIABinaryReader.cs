@@ -23,7 +23,7 @@ namespace BRASANIALib.IO
         {
             int data = mReader.Read(buffer, index, count);
             if(mEndian == Endian.Big)
-                Array.Reverse(buffer);
+                Array.Reverse(buffer, index, data);
             return data;
         }
         public override byte ReadByte()

@@ -19,7 +19,10 @@ namespace BRASANIALib.IO
         public override void Write(byte[] buffer, int index, int count)
         {
             if (mEndian == Endian.Big)
-                Array.Reverse(buffer);
+            {
+                buffer = buffer.Skip(index).Take(count).Reverse().ToArray();
+                index = 0;
+            }
 
             mWriter.Write(buffer, index, count);
         }
@@ -30,7 +33,7 @@ namespace BRASANIALib.IO
         public override void Write(byte[] Value)
         {
             if (mEndian == Endian.Big)
-                Array.Reverse(Value);
+                Value = Value.Reverse().ToArray();
             mWriter.Write(Value);
         }
         public override void Write(Int16 Value)
