@@ -22,7 +22,7 @@ namespace Settings.Core
 		public static string BRASANIAShellSelectedLang = "auto";
 		public static bool ChkGlobalExtractSystem;
 		public static bool ChkGlobalReplaceSpecial;
-		public static List<string> AvaiableLangs;
+		public static List<string> AvailableLangs;
 
         public static void ReadConfigs()
         {
@@ -77,17 +77,17 @@ namespace Settings.Core
             user.Langs.InitForm(iniReader.ReadSection("Settings"), form);
 
 
-            AvaiableLangs = new List<string>();
+            AvailableLangs = new List<string>();
             foreach (string sFile in Directory.GetFiles(Application.StartupPath + "\\langs\\", "*.ini", SearchOption.TopDirectoryOnly))
             {
                 FileInfo f = new FileInfo(sFile);
                 // Strips the extension, e.g. "en-US.ini" becomes "en-US".
-                AvaiableLangs.Add(f.Name.Replace(f.Extension, ""));
+                AvailableLangs.Add(f.Name.Replace(f.Extension, ""));
 
             }
 
-			ChkGlobalExtractSystem = confGlobal["$SystemUpdate"] == "1" ? true : false;
-			ChkGlobalReplaceSpecial = confGlobal["SpecialChars"] == "1" ? true : false;
+			ChkGlobalExtractSystem = confGlobal["$SystemUpdate"] == "1";
+			ChkGlobalReplaceSpecial = confGlobal["SpecialChars"] == "1";
 			BRASANIAExtractSelectedLang = confBRASANIAExtract["Lang"];
 			// The raw setting is kept, so "auto" is written back unchanged rather than the
 			// resolved culture.
@@ -98,7 +98,7 @@ namespace Settings.Core
 		/// <summary>
 		/// Writes only these five keys; other entries are left as they are.
 		/// </summary>
-		public static void WriteConfifgs()
+		public static void WriteConfigs()
 		{
 			ini ConfigIni = new ini(Application.StartupPath + "\\config\\settings.ini");
 			ConfigIni.WriteValue("Global", "$SystemUpdate", ChkGlobalExtractSystem ? "1" : "0");

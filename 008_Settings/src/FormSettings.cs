@@ -49,7 +49,7 @@ namespace Settings
         {
             List.Width = 300;
             List.Items.Add("auto");
-            List.Items.AddRange(Global.AvaiableLangs.ToArray());
+            List.Items.AddRange(Global.AvailableLangs.ToArray());
             if (!List.Items.Contains(Lang))
                 List.Items.Add(Lang);
             List.SelectedItem = Lang;
@@ -62,7 +62,7 @@ namespace Settings
             Global.BRASANIAExtractSelectedLang = (string)cmbBRASANIAExtractLang.SelectedItem;
             Global.SettingsSelectedLang = (string)cmbSettingsLang.SelectedItem;
             Global.BRASANIAShellSelectedLang = (string)cmbBRASANIAShellLang.SelectedItem;
-            Global.WriteConfifgs();
+            Global.WriteConfigs();
             Close();
         }
     }
