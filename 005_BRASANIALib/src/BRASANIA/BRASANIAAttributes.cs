@@ -1,6 +1,6 @@
 namespace BRASANIALib.BRASANIA
 {
-    public enum  BRASANIAAttributes : byte
+    public enum BRASANIAAttributes : byte
     {
         Archive = 0x20,
         DirectoryA = 0x10,

@@ -79,7 +79,7 @@ namespace BRASANIALib.BRASANIA
             }
 
 
-            _Reader.Seek(((long)entry.Sector * (long)_VolDesc.SectorSize + _VolDesc.RootOffset), SeekOrigin.Begin);
+            _Reader.Seek(((long)entry.Sector * _VolDesc.SectorSize + _VolDesc.RootOffset), SeekOrigin.Begin);
         }
         private static bool IsInside(string root, string fullPath)
         {

@@ -56,17 +56,17 @@ namespace BRASANIALib.BRASANIA
             try
             {
                 _Reader.Seek(MEDIA_OFFSET * SectorSize, SeekOrigin.Begin);
-                if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
+                if (Encoding.UTF8.GetString(_Reader.ReadBytes(IDENTIFIER.Length)) == IDENTIFIER)
                     xType = BRASANIAType.BRASANIA;
                 else
                 {
                     _Reader.Seek((MEDIA_OFFSET * SectorSize) + (UInt32)BRASANIAType.BRASANIA2, SeekOrigin.Begin);
-                    if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
+                    if (Encoding.UTF8.GetString(_Reader.ReadBytes(IDENTIFIER.Length)) == IDENTIFIER)
                         xType = BRASANIAType.BRASANIA2;
                     else
                     {
                         _Reader.Seek((MEDIA_OFFSET * SectorSize) + (UInt32)BRASANIAType.BRASANIA3, SeekOrigin.Begin);
-                        if (Encoding.UTF8.GetString(_Reader.ReadBytes(20)) == IDENTIFIER)
+                        if (Encoding.UTF8.GetString(_Reader.ReadBytes(IDENTIFIER.Length)) == IDENTIFIER)
                             xType = BRASANIAType.BRASANIA3;
                     }
                 }
@@ -77,7 +77,7 @@ namespace BRASANIALib.BRASANIA
 
                     _Reader.Seek(MEDIA_OFFSET * SectorSize + RootOffset, SeekOrigin.Begin);
 
-                    Identifier = _Reader.ReadBytes(0x14);
+                    Identifier = _Reader.ReadBytes(IDENTIFIER.Length);
                     RootDirSector = _Reader.ReadUInt32();
                     RootDirSize = _Reader.ReadUInt32();
                     ImageCreationTime = _Reader.ReadBytes(0x08);

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.IO;
 
 namespace BRASANIALib.IO
@@ -69,7 +68,7 @@ namespace BRASANIALib.IO
 
         public override long Seek(long offset, SeekOrigin origin)
         {
-            return (long)mReader.BaseStream.Seek(offset, origin);
+            return mReader.BaseStream.Seek(offset, origin);
         }
         public override long Length
         {
