@@ -59,13 +59,13 @@ namespace user
             // The section comes back as "key=value" entries, each ending in a null, and the whole
             // list ends with an extra null. Content beyond this buffer is truncated.
             byte[] buffer = new byte[131072]; // 128 kB
-            GetPrivateProfileSection(section, buffer, 131072, _iniPath);
+            GetPrivateProfileSection(section, buffer, buffer.Length, _iniPath);
             // The unused zero bytes at the end are trimmed before splitting on the null separators
             // between entries.
-            string[] tmp = Encoding.Default.GetString(buffer).Trim('\0').Split('\0');
+            string[] entries = Encoding.Default.GetString(buffer).Trim('\0').Split('\0');
             List<string> result = new List<string>();
 
-            foreach (string entry in tmp) {
+            foreach (string entry in entries) {
                 // An entry without '=' makes IndexOf return -1, so Substring throws and that entry
                 // is skipped.
                 try {

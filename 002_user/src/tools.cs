@@ -1,10 +1,7 @@
 using System;
-using System.Windows.Forms;
 
 namespace user
 {
-    using System;
-
     public class tools
     {
         /// <summary>
@@ -21,9 +18,8 @@ namespace user
             // yields "1,50 Ko" in French culture.
             for (; data >= 1024 && i < suffixes.Length; data /= 1024, i++) ;
             double valueDec = Math.Round(data, Extra);
-            string label = null;
             // The current culture decides the decimal separator.
-            label = valueDec.ToString("F" + Extra);
+            string label = valueDec.ToString("F" + Extra);
             return label + suffixes[i];
         }
     }
