@@ -34,18 +34,18 @@ namespace ShellRegister
                         break;
                 }
             }
-            bool bl;
+            bool Success;
             if (Reg)
             {
-                bl = Register.Reg(Force, x86);
+                Success = Register.Reg(Force, x86);
             }
             else
             {
-                bl = Register.UnReg(Force, x86);
+                Success = Register.UnReg(Force, x86);
             }
             // Only failure pauses for a key press, so the error stays visible; success closes
             // without output.
-            if (!bl)
+            if (!Success)
             {
                 Console.WriteLine(Register.LastError);
                 Console.WriteLine("Press key to close...");
