@@ -54,7 +54,7 @@ namespace BRASANIAShell
             foreach (string rgFile in SelectedItemPaths)
             {
                 Path = new StringBuilder();
-                Path.Append(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
+                Path.Append(System.IO.Path.GetFullPath(rgFile));
                 break;
             }
 
@@ -134,7 +134,7 @@ namespace BRASANIAShell
             foreach (string rgFile in SelectedItemPaths)
             {
                 Path = new StringBuilder();
-                Path.Append(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
+                Path.Append(System.IO.Path.GetFullPath(rgFile));
                 break;
             }
 
@@ -171,7 +171,7 @@ namespace BRASANIAShell
             foreach (string rgFile in SelectedItemPaths)
             {
                 Path = new StringBuilder();
-                Path.Append(string.Format("{0}", System.IO.Path.GetFullPath(rgFile)));
+                Path.Append(System.IO.Path.GetFullPath(rgFile));
                 Files.Add(Path.ToString());
             }
             foreach (string File in Files)
