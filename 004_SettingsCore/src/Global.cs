@@ -71,7 +71,7 @@ namespace Settings.Core
         /// <summary>
         /// Needs ReadConfigs first; a missing key in any section throws KeyNotFoundException.
         /// </summary>
-        public  static void InitGui(Form form)
+        public static void InitGui(Form form)
         {
             ini iniReader = new ini(LangFile);
             user.Langs.InitForm(iniReader.ReadSection("Settings"), form);
